@@ -1,5 +1,4 @@
 using System;
-using Microsoft.Phone.Info;
 using System.Windows;
 using System.Windows.Controls;
 using System.IO;
@@ -7,7 +6,6 @@ using System.IO.IsolatedStorage;
 using Coding4Fun.Phone.Controls;
 using Microsoft.Phone;
 using Microsoft.Phone.Shell;
-using Microsoft.Phone.Tasks;
 using Microsoft.Phone.Controls;
 using System.Windows.Threading;
 using System.Windows.Data;
