@@ -52,13 +52,12 @@ namespace Zenletia.Phone.Library
         public AppRes AppRes = new Zenletia.Phone.Library.AppRes();
         public static IsolatedStorageFile isf;
         /// <summary>
-        /// The static constructor runs before the first use of any member, so touching this class
-        /// already installs the unhandled-error prompt and opens the app's store.
+        /// The static constructor runs before the first use of any member and opens the app's store;
+        /// the unhandled-error prompt is installed by DoDeBugDandled alone.
         /// </summary>
         static ZenletiaLibrary()
         {
             isf = IsolatedStorageFile.GetUserStoreForApplication();
-            Application.Current.UnhandledException += new EventHandler<ApplicationUnhandledExceptionEventArgs>(Current_UnhandledException);
  
         }
         /// <summary>
@@ -118,7 +117,7 @@ namespace Zenletia.Phone.Library
             MessagePrompt mp = new MessagePrompt()
             {
                 IsCancelVisible = true,
-                IsAppBarVisible = true,
+                IsAppBarVisible = IsAppBarVisible,
                 Message = "确认操作",
                 Margin = new Thickness(32, 320, 32, 0)
             };
