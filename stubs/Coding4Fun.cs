@@ -2,7 +2,6 @@
 // among the open prompts, where the user can tap one of its buttons.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -20,8 +19,12 @@ namespace Coding4Fun.Phone.Controls
 
         public void Show()
         {
-            IEnumerable<object> buttons = ActionPopUpButtons.Select(b => b.Content).Prepend("OK");
-            Console.WriteLine("[MessagePrompt " + Title + "] " + Message + " [" + string.Join("] [", IsCancelVisible ? buttons.Append("Cancel") : buttons) + "]");
+            string buttons = IsCancelVisible ? "[OK] [Cancel]" : "[OK]";
+            foreach (Button button in ActionPopUpButtons)
+            {
+                buttons += " [" + button.Content + "]";
+            }
+            Console.WriteLine("[MessagePrompt " + Title + "] " + Message + " " + buttons);
             Open.Add(this);
         }
     }
