@@ -205,8 +205,11 @@ namespace Zenletia.Phone.Library
 
         static void Current_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
         {
-            // Marking the error handled keeps the app running after the prompt instead of letting
-            // it terminate.
+            // Exit's exception is left unhandled, so the app ends; other errors keep it running.
+            if (e.ExceptionObject is ExitException)
+            {
+                return;
+            }
             e.Handled = true;
             MessagePrompt mp;
             Button ok;

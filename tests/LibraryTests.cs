@@ -156,7 +156,12 @@ namespace Zenletia.Phone.Library.Tests
             save.Click += delegate { throw new InvalidOperationException("click failed"); };
             save.Tap();
             Assert.Equal("click failed", MessagePrompt.Open[1].Message);
-            Assert.Equal(2, MessagePrompt.Open.Count);
+            bool handled = true;
+            app.UnhandledException += (s, e) => { handled = e.Handled; e.Handled = true; };
+            Button quit = new Button();
+            quit.Click += delegate { ZenletiaLibrary.Exit(); };
+            quit.Tap();
+            Assert.Equal((false, 2), (handled, MessagePrompt.Open.Count));
         }
 
         [Fact]
