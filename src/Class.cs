@@ -205,11 +205,12 @@ namespace Zenletia.Phone.Library
 
         static void Current_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
         {
-            // Exit's exception is left unhandled, so the app ends; other errors keep it running.
             if (e.ExceptionObject is ExitException)
             {
                 return;
             }
+            // Marking the error handled keeps the app running after the prompt instead of letting
+            // it terminate.
             e.Handled = true;
             MessagePrompt mp;
             Button ok;
