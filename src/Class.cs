@@ -33,8 +33,8 @@ namespace Zenletia.Phone.Library
         {
             // A null value converts to DateTime.MinValue. Strings are parsed with the current
             // culture, not the culture argument.
-            DateTime freqObject = System.Convert.ToDateTime(value);
-            return freqObject.ToString();
+            DateTime date = System.Convert.ToDateTime(value);
+            return date.ToString();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
@@ -213,15 +213,15 @@ namespace Zenletia.Phone.Library
             // it terminate.
             e.Handled = true;
             MessagePrompt mp;
-            Button ok;
+            Button details;
             mp = new MessagePrompt();
             mp.Title = "DeBug:\r\n" + Application.Current.GetType().Namespace;
             mp.Message = e.ExceptionObject.Message;
-            ok = new Button { Content = "详情" };
+            details = new Button { Content = "详情" };
             // The closure captures the event args, so the detail button shows the full exception
             // text with its stack trace.
-            ok.Click += delegate { MessageBox.Show(e.ExceptionObject.ToString(), Application.Current.GetType().Namespace, MessageBoxButton.OK); };
-            mp.ActionPopUpButtons.Add(ok);
+            details.Click += delegate { MessageBox.Show(e.ExceptionObject.ToString(), Application.Current.GetType().Namespace, MessageBoxButton.OK); };
+            mp.ActionPopUpButtons.Add(details);
             mp.Show();
         }
         /// <summary>
