@@ -126,11 +126,9 @@ namespace Zenletia.Phone.Library
 
         public static string read_Log()
         {
-            string path;
-            path = "log.txt";
             // FileMode.Open throws when log.txt does not exist yet. Closing the reader also closes
             // the stream.
-            IsolatedStorageFileStream isfs = new IsolatedStorageFileStream(path, FileMode.Open, isf);
+            IsolatedStorageFileStream isfs = new IsolatedStorageFileStream("log.txt", FileMode.Open, isf);
             StreamReader sr = new StreamReader(isfs);
             string text = sr.ReadToEnd();
             sr.Close();
@@ -138,10 +136,8 @@ namespace Zenletia.Phone.Library
         }
         public static void write_Log(string log)
         {
-            string path;
-            path = "log.txt";
             // FileMode.Create truncates any existing log, so earlier entries are lost.
-            IsolatedStorageFileStream isfs = new IsolatedStorageFileStream(path, FileMode.Create, isf);
+            IsolatedStorageFileStream isfs = new IsolatedStorageFileStream("log.txt", FileMode.Create, isf);
             StreamWriter sw = new StreamWriter(isfs);
             sw.Write(log);
             sw.Close();
@@ -171,10 +167,8 @@ namespace Zenletia.Phone.Library
         }
         public static void write_Log_Append(string log)
         {
-            string path;
-            path = "log.txt";
             // Append creates log.txt if it is missing and writes after existing content.
-            IsolatedStorageFileStream isfs = new IsolatedStorageFileStream(path, FileMode.Append, isf);
+            IsolatedStorageFileStream isfs = new IsolatedStorageFileStream("log.txt", FileMode.Append, isf);
             StreamWriter sw = new StreamWriter(isfs);
             sw.Write(log);
             sw.Close();
