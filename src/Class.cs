@@ -185,7 +185,7 @@ namespace Zenletia.Phone.Library
             applicationTitle = grid.FindName("ApplicationTitle") as TextBlock;
             // For a namespace such as "Foo.Bar" this yields "FOO". With no dot, LastIndexOf
             // returns -1 and Remove throws.
-            applicationTitle.Text = Application.Current.GetType().Namespace.Remove(Application.Current.GetType().Namespace.LastIndexOf(".")).ToUpper(); ;
+            applicationTitle.Text = Application.Current.GetType().Namespace.Remove(Application.Current.GetType().Namespace.LastIndexOf(".")).ToUpper();
         }
         /// <summary>
         /// 预设全局异常处理方案
